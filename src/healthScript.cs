@@ -88,6 +88,7 @@ public class healthScript : MonoBehaviour {
 			healthBar.localScale=new Vector2(1f,0f);
 		}
 		if(!dropdead){
+			isDead=true;
 			Instantiate(burst2,transform.position-new Vector3(0f,0f,0.75f),Quaternion.identity);
 			// The object is destroyed at the end of the frame, so its position and velocity can
 			// still be copied to the corpse below.
@@ -157,7 +158,7 @@ public class healthScript : MonoBehaviour {
 		if(healthBar){
 			healthBar.localScale=new Vector2(1f,health/maxHealth);
 		}
-		// isDead guards against a second death while a falling body is still around.
+		// isDead guards against a second death in the same frame or while a falling body is still around.
 		if(health<=0f && !isDead){
 			Debug.Log("killl");
 			// Either death sound with even odds.

@@ -186,6 +186,19 @@ public class GameTests {
 		corpse.position = new Vector3(17f, 0f, 0.3f);
 		Run(5);
 		Assert.True(corpse.position.z > 0.35f);
+
+		// Two weapons hit in one frame, the player's and a spinning monster's: the first kills, once.
+		var next = Monster(0f, -10f);
+		var armed = Monster(-10f, 5f, true);
+		next.GetComponent<healthScript>().health = 10f;
+		Player.GetComponent<Rigidbody2D>().angularVelocity = 400f;
+		armed.GetComponent<Rigidbody2D>().angularVelocity = 400f;
+		next.position = Player.transform.GetChild(0).position;
+		armed.position = next.position + new Vector3(1f, 0f, 0f);
+		Run(1);
+		Assert.False(next);
+		Assert.Equal("2", Kills);
+		Assert.Equal(2, Object.FindObjectsOfType<corpseDropper>().Length);
 	}
 
 	[Fact]
