@@ -27,11 +27,11 @@ public class bloodSpitter : MonoBehaviour {
 				Vector3 t = transform.position;
 				t.z=0.3f;
 				Transform newBlood1=Instantiate(blood1,t,Quaternion.identity) as Transform;
-				Color pp = newBlood1.GetComponent<SpriteRenderer>().color;
+				Color clr = newBlood1.GetComponent<SpriteRenderer>().color;
 
-				pp.a=0.5f;
+				clr.a=0.5f;
 				newBlood1.Rotate(new Vector3(0f, 0f,Random.Range(0, 360)));
-				newBlood1.GetComponent<SpriteRenderer>().color=pp;
+				newBlood1.GetComponent<SpriteRenderer>().color=clr;
 				newBlood1.localScale=transform.localScale;
 				newBlood1.GetComponent<SpriteRenderer>().sortingOrder = Random.Range(-1000,0);
 				// Parenting to the arena makes the decal turn with the rotating floor.

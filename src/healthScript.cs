@@ -81,8 +81,8 @@ public class healthScript : MonoBehaviour {
 			GameObject.Find("gameManager").GetComponent<gameManager>().addKill();
 		}
 		if(drop){
-			Transform pp = Instantiate(drop,transform.position,Quaternion.identity) as Transform;
-			pp.parent= GameObject.Find("arena").transform;
+			Transform newDrop = Instantiate(drop,transform.position,Quaternion.identity) as Transform;
+			newDrop.parent= GameObject.Find("arena").transform;
 		}
 		if(healthBar){
 			healthBar.localScale=new Vector2(1f,0f);
@@ -94,16 +94,16 @@ public class healthScript : MonoBehaviour {
 			// still be copied to the corpse below.
 			destroyGameObject ();
 			if(corpse){
-				Vector3 ppp = transform.position;
-				ppp.z=0.3f;
-				Transform pppp = Instantiate(corpse,ppp,Quaternion.identity) as Transform;
-				pppp.parent=arena;
-				Vector3 torma = transform.localScale;
-				torma.z=0.2f;
-				pppp.localScale=torma;
+				Vector3 corpsePos = transform.position;
+				corpsePos.z=0.3f;
+				Transform newCorpse = Instantiate(corpse,corpsePos,Quaternion.identity) as Transform;
+				newCorpse.parent=arena;
+				Vector3 corpseScale = transform.localScale;
+				corpseScale.z=0.2f;
+				newCorpse.localScale=corpseScale;
 				// The corpse inherits motion so it keeps sliding and spinning like the body did.
-				pppp.GetComponent<Rigidbody2D>().velocity=transform.GetComponent<Rigidbody2D>().velocity;
-				pppp.GetComponent<Rigidbody2D>().angularVelocity=transform.GetComponent<Rigidbody2D>().angularVelocity; 
+				newCorpse.GetComponent<Rigidbody2D>().velocity=transform.GetComponent<Rigidbody2D>().velocity;
+				newCorpse.GetComponent<Rigidbody2D>().angularVelocity=transform.GetComponent<Rigidbody2D>().angularVelocity; 
 			}
 		}
 		
