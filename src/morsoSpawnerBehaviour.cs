@@ -21,7 +21,7 @@ public class morsoSpawnerBehaviour : MonoBehaviour {
 		if(manager.GetComponent<gameManager>().state==gameState.running){
 			// The timer starts on the first running frame, so the first spawn comes spawnTime
 			// seconds later.
-			if(t==0f){ t=Time.time;};
+			if(t==0f){ t=Time.time;}
 			if(Time.time>t+spawnTime){
 				n=n+1;
 				Instantiate(morso,transform.position,Quaternion.identity);

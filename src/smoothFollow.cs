@@ -14,9 +14,7 @@ public class smoothFollow : MonoBehaviour {
 		Vector3 velocity = heading *Time.deltaTime*cameraSpeed;
 		// Tiny steps are skipped to stop endless jitter at rest.
 		if(velocity.magnitude>0.001f){
-			Vector3 p = Camera.main.transform.position;
-			p=p+velocity;
-			Camera.main.transform.position=p;
+			Camera.main.transform.position+=velocity;
 		}
 	}
 }
